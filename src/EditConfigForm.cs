@@ -362,6 +362,10 @@ namespace com.dorveren.ControlRemote
                 this.LoadButtonCombo(this.cboButtonSets, "buttonset", "id", LISTUSE.USED);
                 this.LoadButtonEventsList();
             }
+            else if (tab == this.tabActions)
+            {
+                this.LoadButtonCombo(this.cboActions, "customAction", "id", LISTUSE.USED);
+            }
         }
 
         /// <summary>
@@ -442,6 +446,7 @@ namespace com.dorveren.ControlRemote
         private NodeValueObject GetValueObject(string id, string tag, string bsId)
         {
             NodeValueObject nvo = new NodeValueObject();
+            nvo.userName = string.Empty;
             string xmlid = id;
             // Default keys are "tag_id", so "setting" with id "volume" gives "setting_volume". An
             // id that already starts with the tag is used unchanged as the key.
@@ -1191,7 +1196,7 @@ namespace com.dorveren.ControlRemote
                 XmlNode buttonSetNode = GetButtonNodeOfButtonSet(sel_bsName, btnId);
                 if (buttonSetNode != null)
                 {
-                    buttonSetNode.AppendChild(newNode);
+                    buttonSetNode.AppendChild(buttonSetNode.OwnerDocument.ImportNode(newNode, true));
                     this.lstActions.Items.Add(this.GetXmlString(newNode));
                 }
             }

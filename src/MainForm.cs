@@ -18,6 +18,7 @@ namespace com.dorveren.ControlRemote
         public static string configDir = Application.StartupPath + @"\config\";
 
         private bool _mceRunning = false;
+        private bool _exiting = false;
         private AbstractRemoteControlDevice _remote;
         private ButtonProcessor _buttonProcessor;
         private ButtonTestForm _buttontestForm = null;
@@ -236,7 +237,13 @@ namespace com.dorveren.ControlRemote
 
         protected override void Dispose(bool disposing)
         {
-            PerformExit(null, null);
+            // Mono's Application.Exit closes and disposes the open forms, this one included, so
+            // the exit runs on the first call only.
+            if (!_exiting)
+            {
+                _exiting = true;
+                PerformExit(null, null);
+            }
 
             if (disposing && (components != null))
             {
@@ -266,22 +273,24 @@ namespace com.dorveren.ControlRemote
                 SetEnabled(false);
                 return;
             }
+            // A successful load enables the program, so the start setting is applied after it.
+            _isEnabled = _isEnabled && Settings.Default.StartEnabled;
             SetState();
         }
 
         protected override void WndProc(ref Message message)
         {
             // WM_POWERBROADCAST is handled ahead of the remote check so suspend and resume are
-            // seen even while disabled; 21 is PBT_APMSUSPEND and 22 is PBT_APMRESUMEAUTOMATIC in
+            // seen even while disabled; 4 is PBT_APMSUSPEND and 18 is PBT_APMRESUMEAUTOMATIC in
             // the Win32 power broadcast codes.
             if (message.Msg == 536) /* WM_POWERBROADCAST */
             {
                 switch (message.WParam.ToInt32())
                 {
-                    case 21:
+                    case 4:
                         PowerSuspend();
                         break;
-                    case 22:
+                    case 18:
                         PowerResume();
                         break;
                 }
@@ -509,8 +518,8 @@ namespace com.dorveren.ControlRemote
             // NullReferenceException is caught so shutdown and suspend still proceed.
             try
             {
-                _remoteRegistered = _remote.Stop();
-                _keyboardHookSet = _kbHook.Stop();
+                _remoteRegistered = !_remote.Stop();
+                _keyboardHookSet = !_kbHook.Stop();
             }
             catch (NullReferenceException e2)
             {
@@ -657,6 +666,14 @@ namespace com.dorveren.ControlRemote
                     MenuConfigFiles.DropDownItems.Add(mi);
                 }
             }
+        }
+
+        /// <summary>
+        /// Tells on the tray icon whether mouse mode is on.
+        /// </summary>
+        internal void ShowMouseLock(bool on)
+        {
+            TrayIcon.Text = on ? "ControlRemote - mouse mode" : "ControlRemote";
         }
 
         void RefreshViewConfigForm()

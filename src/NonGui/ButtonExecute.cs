@@ -45,7 +45,7 @@ namespace com.dorveren.ControlRemote.NonGui
 
 						// Strips the extension so the name can be compared with
 						// Process.ProcessName, which carries none; "C:\\a\\Foo.exe" gives "FOO".
-						if (procName.EndsWith(procExtension))
+						if (procExtension.Length > 0 && procName.EndsWith(procExtension))
 						{
 							procName = procName.Remove(procName.IndexOf(procExtension));
 						}

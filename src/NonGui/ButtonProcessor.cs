@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using com.dorveren.utils;
 using com.dorveren.ControlRemote.Properties;
 
-using com.dorveren.ucontrols;
-
 
 namespace com.dorveren.ControlRemote.NonGui
 {
@@ -127,10 +125,8 @@ namespace com.dorveren.ControlRemote.NonGui
 						return false;
 					}
 					
-					// The result of the nested call is dropped, so this branch reports success
-					// even when that load failed.
-					Initialize(xmlFile, result.Text, ownerHWnd);
-					return true;
+					// The nested call loads the named set and reports its own result.
+					return Initialize(xmlFile, result.Text, ownerHWnd);
 				}
 			}
 			catch (Exception e)

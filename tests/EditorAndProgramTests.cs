@@ -1,0 +1,184 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using NUnit.Framework;
+
+using com.dorveren.ControlRemote.NonGui;
+using com.dorveren.ControlRemote.Properties;
+
+namespace com.dorveren.ControlRemote.Tests
+{
+	/// <summary>
+	/// The configuration editor, logging, shortcuts and the program's start.
+	/// </summary>
+	[TestFixture]
+	public class EditorAndProgramTests : TestBase
+	{
+		private EditConfigForm OpenEditor(string buttons)
+		{
+			WriteConfig("default.xml", buttons, "<mouseButtons><mouseButton id=\"leftclick\" value=\"Enter\"/></mouseButtons>");
+			var editor = new EditConfigForm();
+			editor.Show();
+			Application.DoEvents();
+			return editor;
+		}
+
+		private static void Select(ComboBox combo, string item)
+		{
+			combo.SelectedIndex = combo.Items.IndexOf(item);
+		}
+
+		[Test]
+		public void Job13_EditorAddsActionToButtonAndSaves()
+		{
+			var editor = OpenEditor("<button id=\"Digit1\"/>");
+			Assert.AreEqual("controlremote", Field<TreeView>(editor, "tvConfig").Nodes[0].Text);
+
+			Select(Field<ComboBox>(editor, "cboButtonSets"), "default");
+			Select(Field<ComboBox>(editor, "cboBsButtons"), "Digit1");
+			Select(Field<ComboBox>(editor, "cboButtonEvents"), "sendkeys");
+			Field<TextBox>(editor, "txtKeySendKey").Text = "K";
+			Field<CheckBox>(editor, "chkKeyCtrl").Checked = true;
+			Field<Button>(editor, "btnAddBtnAction").PerformClick();
+			Field<ToolStripMenuItem>(editor, "MenuItemSaveConfig").PerformClick();
+
+			LoadProcessor(Path.Combine(Dir, "default.xml")).ProcessButtonEvent(Press(RemoteControlButton.Digit1));
+			StringAssert.Contains("key down 0x4B passed to foreground window (injected) while Ctrl held", Trace());
+		}
+
+		[Test]
+		public void EditorSettingMouseMappingAndButtonSets()
+		{
+			var editor = OpenEditor("<button id=\"Digit1\"/>");
+			var sets = Field<ComboBox>(editor, "cboButtonSets");
+
+			Select(Field<ComboBox>(editor, "cboSettings"), "mouseacc");
+			Assert.AreEqual("5", Field<Label>(editor, "lblDefSettVal").Text, "default from the built-in configuration");
+			var value = Field<TextBox>(editor, "txtSettVal");
+			value.Text = "9";
+			Call(editor, "txtSettVal_KeyUp", value, new KeyEventArgs(Keys.D9));
+			Select(Field<ComboBox>(editor, "cboMouseButtons"), "leftclick");
+			Select(Field<ComboBox>(editor, "cboMouseBtnSelect"), "Details");
+			Assert.IsTrue(Field<Button>(editor, "btnSave").Enabled);
+
+			Answer("New ButtonSet", "OK", "third");
+			Call(editor, "btnAddBs_Click", Field<Button>(editor, "btnAddBs"), EventArgs.Empty);
+			Assert.Contains("third", sets.Items);
+			Select(sets, "third");
+			Answer("Confirm removal", "Yes");
+			Call(editor, "btnRemBs_Click", Field<Button>(editor, "btnRemBs"), EventArgs.Empty);
+			Assert.IsFalse(sets.Items.Contains("third"));
+
+			Field<Button>(editor, "btnSave").PerformClick();
+			string saved = File.ReadAllText(Path.Combine(Dir, "default.xml"));
+			StringAssert.Contains("value=\"9\"", saved);
+			StringAssert.Contains("<mouseButton id=\"leftclick\" value=\"Details\"", saved);
+			StringAssert.DoesNotContain("third", saved);
+		}
+
+		[Test]
+		public void EditorNewConfigAsksToSaveOnClose()
+		{
+			var editor = OpenEditor("<button id=\"Digit1\"/>");
+			Field<ToolStripMenuItem>(editor, "MenuItemNewConfig").PerformClick();
+			Answer("New ButtonSet", "OK", "extra");
+			Call(editor, "btnAddBs_Click", Field<Button>(editor, "btnAddBs"), EventArgs.Empty);
+
+			Answer("Save changes", "Cancel");
+			Field<ToolStripMenuItem>(editor, "MenuItemClose").PerformClick();
+			Assert.IsFalse(editor.IsDisposed);
+			Answer("Save changes", "No");
+			Field<ToolStripMenuItem>(editor, "MenuItemClose").PerformClick();
+
+			Assert.IsTrue(editor.IsDisposed);
+			Assert.AreEqual(new[] { "New ButtonSet", "Save changes", "Save changes" }, Dialogs.ToArray());
+		}
+
+		[Test]
+		public void Job17_LoggerFiltersByLevelIntoDailyFile()
+		{
+			var log = new Logger("leveltest", "Warn");
+			log.LogType = Logger.LogTypeEnum.File;
+			log.MessageBoxOnError = true;
+			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "leveltest" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+			File.Delete(file);
+
+			log.Info("not this");
+			log.Warn("warned");
+			Answer("Error", "OK");
+			log.Error("failed");
+
+			string text = File.ReadAllText(file);
+			StringAssert.Contains("warned", text);
+			StringAssert.Contains("failed", text);
+			StringAssert.DoesNotContain("not this", text);
+			Assert.AreEqual(new[] { "Error" }, Dialogs.ToArray());
+		}
+
+		[Test]
+		public void LoggerWritesEventLog()
+		{
+			string folder = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
+			Assume.That(folder != null && folder.StartsWith("local:"), "needs Mono's local event log");
+			if (EventLog.SourceExists("ControlRemote"))
+			{
+				EventLog.DeleteEventSource("ControlRemote");
+			}
+			var log = new Logger("event", "Info");
+			log.MessageBoxOnError = false;
+			Answer("Error", "OK");
+			log.LogType = Logger.LogTypeEnum.Event;
+			string marker = "event " + Guid.NewGuid();
+
+			log.Info(marker);
+
+			Assert.IsEmpty(Dialogs);
+			Assert.AreEqual(Logger.LogTypeEnum.Event, log.LogType);
+			bool found = false;
+			foreach (string f in Directory.GetFiles(folder.Substring(6), "*", SearchOption.AllDirectories))
+			{
+				found |= File.ReadAllText(f).Contains(marker);
+			}
+			Assert.IsTrue(found);
+		}
+
+		[Test]
+		public void Job20_DesktopShortcutFollowsSetting()
+		{
+			string link = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), "ControlRemote.lnk");
+			Directory.CreateDirectory(Path.GetDirectoryName(link));
+
+			Settings.Default.DesktopShortcut = true;
+			Program.SaveSettings();
+			byte[] header = File.ReadAllBytes(link);
+			Settings.Default.DesktopShortcut = false;
+			Program.SaveSettings();
+
+			Assert.AreEqual(0x4C, header[0]);
+			Assert.IsFalse(File.Exists(link));
+		}
+
+		[Test]
+		public void Job1_ProgramStartsTrayProgram()
+		{
+			string build = AppDomain.CurrentDomain.BaseDirectory;
+			string trace = Path.Combine(Dir, "trace.log");
+			var info = new ProcessStartInfo("mono", Path.Combine(build, "ControlRemote.exe"));
+			info.UseShellExecute = false;
+			info.EnvironmentVariables["HOME"] = Dir;
+			info.EnvironmentVariables["CR_TRACE"] = trace;
+			using (Process program = Process.Start(info))
+			{
+				try
+				{
+					Assert.IsTrue(Pump(() => File.Exists(trace) && File.ReadAllText(trace).Contains("keyboard hook set"), 30000));
+				}
+				finally
+				{
+					program.Kill();
+				}
+			}
+		}
+	}
+}
