@@ -346,7 +346,8 @@ namespace com.dorveren.ControlRemote
 
         private void MenuItemClose_Click(Object sender, EventArgs e)
         {
-            this.Dispose();
+            // Disposed after the click, so Mono's menu is closed before its strip goes away.
+            this.BeginInvoke(new MethodInvoker(this.Dispose));
         }
 
         private void LoadTabLists(TabPage tab)

@@ -325,6 +325,10 @@ namespace com.dorveren.ControlRemote
                             else if (!Settings.Default.IgnoreEvent)
                             {
                                 _buttonProcessor.ProcessButtonEvent(rce);
+                                if (Settings.Default.ShowNotifyMessage)
+                                {
+                                    ShowNotifyMessage(rce);
+                                }
                                 // Only a handled WM_INPUT is swallowed; key and app-command
                                 // messages always reach the base handler, even when a button
                                 // action ran.

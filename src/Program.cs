@@ -57,6 +57,7 @@ namespace com.dorveren.ControlRemote
                 };
             }
             Application.Run(MainForm);
+            Environment.Exit(0);
         }
 
         /// <summary>

@@ -87,11 +87,12 @@ namespace com.dorveren.ControlRemote.Tests
 
 			Answer("Save changes", "Cancel");
 			Field<ToolStripMenuItem>(editor, "MenuItemClose").PerformClick();
+			Assert.IsTrue(Pump(() => Dialogs.Count == 2));
 			Assert.IsFalse(editor.IsDisposed);
 			Answer("Save changes", "No");
 			Field<ToolStripMenuItem>(editor, "MenuItemClose").PerformClick();
 
-			Assert.IsTrue(editor.IsDisposed);
+			Assert.IsTrue(Pump(() => editor.IsDisposed));
 			Assert.AreEqual(new[] { "New ButtonSet", "Save changes", "Save changes" }, Dialogs.ToArray());
 		}
 

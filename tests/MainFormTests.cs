@@ -248,18 +248,36 @@ namespace com.dorveren.ControlRemote.Tests
 		}
 
 		[Test]
+		public void Job5_MouseLockIconShowsMouseModeOnTray()
+		{
+			Settings.Default.CustomIcon = true;
+			WriteConfig("default.xml", "<button id=\"Digit3\"><macro id=\"mouselock\"/></button>");
+			Start();
+
+			Remote("Digit3");
+			string on = Field<NotifyIcon>(_form, "TrayIcon").Text;
+			Remote("Digit3");
+
+			Assert.AreEqual("ControlRemote - mouse mode", on);
+			Assert.AreEqual("ControlRemote", Field<NotifyIcon>(_form, "TrayIcon").Text);
+		}
+
+		[Test]
 		public void Job7_NotifyPopupShowsPressAndClickCloses()
 		{
 			Settings.Default.ShowNotifyMessage = true;
-			WriteConfig("default.xml", Buttons);
+			WriteConfig("default.xml", Buttons.Replace("<sendkeys key=\"D\"/>", "<wait value=\"1\"/>"));
 			Start();
 			var popup = Field<com.dorveren.UI.TaskbarNotifier>(_form, "_taskbarNotifier");
 
 			Remote("Digit2");
 			Assert.IsTrue(popup.Visible);
+			Assert.AreEqual("ProcessButtonEvent Digit2", Field<string>(popup, "_contentText"));
 			Call(popup, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, popup.ContentRectangle.X + 5, popup.ContentRectangle.Y + 5, 0));
-
 			Assert.IsFalse(popup.Visible);
+			Remote("DVDMenu");
+
+			Assert.IsTrue(Pump(() => popup.Visible && Field<string>(popup, "_contentText") == "ProcessButtonEvent DVDMenu"), "a raw input press shows itself");
 		}
 
 		[Test]

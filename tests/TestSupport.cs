@@ -55,6 +55,8 @@ namespace com.dorveren.ControlRemote.Tests
 		[TearDown]
 		public void BaseTearDown()
 		{
+			// A form left with changes asks to save them when it goes.
+			Answer("Save changes", "No");
 			foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
 			{
 				f.Dispose();
