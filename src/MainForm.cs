@@ -243,6 +243,8 @@ namespace com.dorveren.ControlRemote
             {
                 _exiting = true;
                 PerformExit(null, null);
+                // Mono's NotifyIcon does not join the container it is given.
+                TrayIcon.Dispose();
             }
 
             if (disposing && (components != null))

@@ -57,7 +57,6 @@ namespace com.dorveren.ControlRemote
                 };
             }
             Application.Run(MainForm);
-            Environment.Exit(0);
         }
 
         /// <summary>

@@ -48,13 +48,6 @@ namespace com.dorveren.UI
         {
             InitializeComponent();
             _normalTitleFont = new Font(this.Font, FontStyle.Bold);
-            // The owner keeps the popup for the whole run; it goes with the application.
-            Application.ApplicationExit += Application_ApplicationExit;
-        }
-
-        private void Application_ApplicationExit(object sender, EventArgs e)
-        {
-            Dispose();
         }
 
         private void InitializeComponent()
@@ -327,7 +320,6 @@ namespace com.dorveren.UI
         {
             if (disposing)
             {
-                Application.ApplicationExit -= Application_ApplicationExit;
                 if (components != null)
                     components.Dispose();
                 if (_backgroundBitmap != null)
