@@ -1,7 +1,6 @@
 # Builds the stand-ins in stubs/, the program and its tests into build/, and runs the tests.
 BUILD = build
 XBUILD = xbuild /nologo /verbosity:minimal /p:Configuration=Release
-NUNIT = /usr/lib/cli/nunit.framework-2.6.3/nunit.framework.dll
 
 all: stubs program tests
 

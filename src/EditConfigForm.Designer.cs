@@ -589,7 +589,7 @@ namespace com.dorveren.ControlRemote
             // 
             // btnRemBtnAction
             // 
-            this.btnRemBtnAction.Location = new System.Drawing.Point(161, 417);
+            this.btnRemBtnAction.Location = new System.Drawing.Point(161, 265);
             this.btnRemBtnAction.Name = "btnRemBtnAction";
             this.btnRemBtnAction.Size = new System.Drawing.Size(75, 23);
             this.btnRemBtnAction.TabIndex = 21;
@@ -617,7 +617,7 @@ namespace com.dorveren.ControlRemote
             // 
             // btnAddBtnAction
             // 
-            this.btnAddBtnAction.Location = new System.Drawing.Point(242, 417);
+            this.btnAddBtnAction.Location = new System.Drawing.Point(242, 265);
             this.btnAddBtnAction.Name = "btnAddBtnAction";
             this.btnAddBtnAction.Size = new System.Drawing.Size(75, 23);
             this.btnAddBtnAction.TabIndex = 20;

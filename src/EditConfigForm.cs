@@ -325,7 +325,7 @@ namespace com.dorveren.ControlRemote
 
             if(!string.IsNullOrEmpty(this.cfg))
             {
-                SetFileConfig();
+                ReloadConfig();
             }
         }
 
@@ -747,7 +747,7 @@ namespace com.dorveren.ControlRemote
                 tv.SelectedNode.BackColor = tv.BackColor;
                 Console.WriteLine(selectedNode.Tag);
                 tv.SelectedNode = selectedNode;
-                if (!selectedNode.Parent.IsExpanded)
+                if (selectedNode.Parent != null && !selectedNode.Parent.IsExpanded)
                 {
                     tv.SelectedNode.EnsureVisible();
                 }
@@ -788,21 +788,16 @@ namespace com.dorveren.ControlRemote
         }
 
         /// <summary>
-        /// Any set other than "default" allows removal. The Remove button is never disabled again
-        /// here once enabled. The button list always shows the default button ids, with no filter
-        /// for the chosen set.
+        /// Any selected set other than "default" allows removal. The button list always shows the
+        /// default button ids, with no filter for the chosen set.
         /// </summary>
         private void cboButtonSets_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.cboBsButtons.Items.Clear();
             ComboBox cbo = ((ComboBox)sender);
+            this.btnRemBs.Enabled = cbo.SelectedIndex > -1 && !"default".Equals(cbo.SelectedItem);
             if (cbo.SelectedIndex > -1)
             {
-                if(!this.cboButtonSets.SelectedItem.Equals("default"))
-                {
-                    this.btnRemBs.Enabled = true;
-                }
-                
                 this.LoadButtonCombo(this.cboBsButtons, "button", "id", LISTUSE.DEFAULTS);
                 this.cboBsButtons.Enabled = true;
                 this.cboBsButtons.SelectedIndex = -1;
@@ -852,7 +847,6 @@ namespace com.dorveren.ControlRemote
                                     , string buttonSetId, object changeOwner)
         {
             NodeValueObject old = this.GetValueObject(btnId,nodeType, buttonSetId);
-            // Reading userName assumes GetValueObject always leaves it non-null.
             if (!old.userValue.Equals(newValue) && !old.userName.Equals(newValue))
             {
                 // The change is reported before the parent lookup, so Save becomes enabled even if
@@ -891,9 +885,10 @@ namespace com.dorveren.ControlRemote
                 {
                     if (newNode == null)
                     {
-                        // Created without a namespace and with no "id" attribute; only valueId is
-                        // set below. A later GetUsedButton search by id will not find this node.
+                        // Created without a namespace; it gets its id, so a later GetUsedButton
+                        // search finds it, and valueId is set below.
                         newNode = doc.CreateNode(XmlNodeType.Element, nodeType, string.Empty);
+                        ButtonProcessor.SetAttributeValue(newNode, "id", btnId);
                         confNode.AppendChild(newNode);
                     }
                     ButtonProcessor.SetAttributeValue(newNode, valueId, newValue);
@@ -1092,12 +1087,6 @@ namespace com.dorveren.ControlRemote
             }
         }
 
-        private XmlNode GetButtonNodeOfButtonSet(string bsName, string bid)
-        {
-            XmlNode node = this.GetUsedButton(bid, "button", bsName);
-            return node;
-        }
-
         /// <summary>
         /// One-line summary like "wait: value=500"; the last ", " is trimmed off.
         /// </summary>
@@ -1146,8 +1135,8 @@ namespace com.dorveren.ControlRemote
 
         /// <summary>
         /// Builds an action element from the visible editor for the chosen event and appends it to
-        /// the chosen button inside the selected set. Nothing is added when that set has no such
-        /// button node. The change is not reported, so Save stays disabled.
+        /// the chosen button inside the selected set, creating the button there when the set does
+        /// not hold it yet. The change is reported, so Save is enabled.
         /// </summary>
         private void btnAddBtnAction_Click(object sender, EventArgs e)
         {
@@ -1194,7 +1183,7 @@ namespace com.dorveren.ControlRemote
             if (newNode != null)
             {
                 string sel_bsName = (string)this.cboButtonSets.SelectedItem;
-                XmlNode buttonSetNode = GetButtonNodeOfButtonSet(sel_bsName, btnId);
+                XmlNode buttonSetNode = AddConfigNode(btnId, "id", btnId, "button", "buttonset", sel_bsName, this.btnAddBtnAction);
                 if (buttonSetNode != null)
                 {
                     buttonSetNode.AppendChild(buttonSetNode.OwnerDocument.ImportNode(newNode, true));

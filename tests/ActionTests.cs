@@ -176,7 +176,7 @@ namespace com.dorveren.ControlRemote.Tests
 			Assert.AreEqual((IntPtr)0x101, seen.wParam);
 			StringAssert.Contains("key down 0x41 swallowed by hook", Trace());
 			StringAssert.Contains("key down 0x42 passed", Trace());
-			Assert.IsFalse(hook.Stop(), "nothing left to drop");
+			Assert.IsTrue(hook.Stop(), "nothing is set after it");
 		}
 	}
 }

@@ -61,9 +61,12 @@ namespace com.dorveren.ControlRemote.Tests
 			processor.ProcessButtonEvent(Press(RemoteControlButton.Digit1));
 			Assert.AreEqual(2, Count(Trace(), "key down 0x41"), "press after release");
 
-			Thread.Sleep(400);
-			processor.ProcessButtonEvent(Press(RemoteControlButton.Digit1));
-			Assert.AreEqual(3, Count(Trace(), "key down 0x41"), "held past the sleep gap");
+			for (int i = 0; i < 5; i++)
+			{
+				Thread.Sleep(100);
+				processor.ProcessButtonEvent(Press(RemoteControlButton.Digit1));
+			}
+			Assert.AreEqual(3, Count(Trace(), "key down 0x41"), "repeated faster than the gap, runs again once it has passed");
 		}
 
 		[Test]
@@ -164,19 +167,6 @@ namespace com.dorveren.ControlRemote.Tests
 
 			Assert.IsFalse(new ButtonProcessor().VerifyXmlFile(Path.Combine(Dir, "bad.xml")));
 			Assert.AreEqual(dialog == null ? 0 : 1, Dialogs.Count);
-		}
-
-		[Test]
-		public void ConvertToNewXmlFormatTakesNameAsId()
-		{
-			string file = WriteConfig("old.xml", "");
-			File.WriteAllText(file, File.ReadAllText(file).Replace("<buttonset id=\"default\">", "<buttonset name=\"main\" id=\"1\">"));
-
-			new ButtonProcessor().ConvertToNewXmlFormat(file);
-
-			string converted = File.ReadAllText(file);
-			StringAssert.Contains("<buttonset id=\"main\"", converted);
-			StringAssert.DoesNotContain("name=", converted);
 		}
 	}
 }

@@ -30,20 +30,21 @@ namespace com.dorveren.ControlRemote.Tests
 		}
 
 		[Test]
-		public void Job13_EditorAddsActionToButtonAndSaves()
+		public void Job13_EditorAddsActionToButtonNewToSetAndSaves()
 		{
 			var editor = OpenEditor("<button id=\"Digit1\"/>");
 			Assert.AreEqual("controlremote", Field<TreeView>(editor, "tvConfig").Nodes[0].Text);
 
 			Select(Field<ComboBox>(editor, "cboButtonSets"), "default");
-			Select(Field<ComboBox>(editor, "cboBsButtons"), "Digit1");
+			Select(Field<ComboBox>(editor, "cboBsButtons"), "Digit6");
 			Select(Field<ComboBox>(editor, "cboButtonEvents"), "sendkeys");
 			Field<TextBox>(editor, "txtKeySendKey").Text = "K";
 			Field<CheckBox>(editor, "chkKeyCtrl").Checked = true;
 			Field<Button>(editor, "btnAddBtnAction").PerformClick();
+			Assert.IsTrue(Field<Button>(editor, "btnSave").Enabled, "the added action is a change");
 			Field<ToolStripMenuItem>(editor, "MenuItemSaveConfig").PerformClick();
 
-			LoadProcessor(Path.Combine(Dir, "default.xml")).ProcessButtonEvent(Press(RemoteControlButton.Digit1));
+			LoadProcessor(Path.Combine(Dir, "default.xml")).ProcessButtonEvent(Press(RemoteControlButton.Digit6));
 			StringAssert.Contains("key down 0x4B passed to foreground window (injected) while Ctrl held", Trace());
 		}
 
@@ -56,9 +57,13 @@ namespace com.dorveren.ControlRemote.Tests
 			Select(Field<ComboBox>(editor, "cboSettings"), "mouseacc");
 			Assert.AreEqual("5", Field<Label>(editor, "lblDefSettVal").Text, "default from the built-in configuration");
 			var value = Field<TextBox>(editor, "txtSettVal");
-			value.Text = "9";
-			Call(editor, "txtSettVal_KeyUp", value, new KeyEventArgs(Keys.D9));
-			Select(Field<ComboBox>(editor, "cboMouseButtons"), "leftclick");
+			foreach (string typed in new[] { "1", "12" })
+			{
+				value.Text = typed;
+				Call(editor, "txtSettVal_KeyUp", value, new KeyEventArgs(Keys.D1));
+			}
+			Assert.AreEqual("12", value.Text);
+			Select(Field<ComboBox>(editor, "cboMouseButtons"), "rightclick");
 			Select(Field<ComboBox>(editor, "cboMouseBtnSelect"), "Details");
 			Assert.IsTrue(Field<Button>(editor, "btnSave").Enabled);
 
@@ -69,11 +74,14 @@ namespace com.dorveren.ControlRemote.Tests
 			Answer("Confirm removal", "Yes");
 			Call(editor, "btnRemBs_Click", Field<Button>(editor, "btnRemBs"), EventArgs.Empty);
 			Assert.IsFalse(sets.Items.Contains("third"));
+			Select(sets, "default");
+			Assert.IsFalse(Field<Button>(editor, "btnRemBs").Enabled, "default can't be removed");
 
 			Field<Button>(editor, "btnSave").PerformClick();
 			string saved = File.ReadAllText(Path.Combine(Dir, "default.xml"));
-			StringAssert.Contains("value=\"9\"", saved);
-			StringAssert.Contains("<mouseButton id=\"leftclick\" value=\"Details\"", saved);
+			Assert.AreEqual(2, Count(saved, "<setting "), "sleep and mouseacc, none without an id");
+			StringAssert.Contains("<setting id=\"mouseacc\" value=\"12\"", saved);
+			Assert.AreEqual(1, Count(saved, "<mouseButton id=\"rightclick\" value=\"Details\""));
 			StringAssert.DoesNotContain("third", saved);
 		}
 
@@ -110,21 +118,25 @@ namespace com.dorveren.ControlRemote.Tests
 			Answer("Error", "OK");
 			log.Error("failed");
 
+			log.LogType = Logger.LogTypeEnum.None;
+			log.Warn("type none");
+
 			string text = File.ReadAllText(file);
 			StringAssert.Contains("warned", text);
 			StringAssert.Contains("failed", text);
 			StringAssert.DoesNotContain("not this", text);
+			StringAssert.DoesNotContain("type none", text);
 			Assert.AreEqual(new[] { "Error" }, Dialogs.ToArray());
 		}
 
 		[Test]
-		public void LoggerWritesEventLog()
+		public void LoggerWritesEventLogOnSecondStart()
 		{
 			string folder = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
 			Assume.That(folder != null && folder.StartsWith("local:"), "needs Mono's local event log");
-			if (EventLog.SourceExists("ControlRemote"))
+			if (!EventLog.SourceExists("ControlRemote"))
 			{
-				EventLog.DeleteEventSource("ControlRemote");
+				EventLog.CreateEventSource("ControlRemote", "Application");
 			}
 			var log = new Logger("event", "Info");
 			log.MessageBoxOnError = false;

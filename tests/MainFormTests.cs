@@ -256,6 +256,7 @@ namespace com.dorveren.ControlRemote.Tests
 
 			Remote("Digit3");
 			string on = Field<NotifyIcon>(_form, "TrayIcon").Text;
+			Settings.Default.CustomIcon = false;
 			Remote("Digit3");
 
 			Assert.AreEqual("ControlRemote - mouse mode", on);

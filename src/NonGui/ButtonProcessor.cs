@@ -333,6 +333,10 @@ namespace com.dorveren.ControlRemote.NonGui
 								thisButton.ClickState = 1;
 								PerformButtonActions(thisButton);
 							}
+
+							// The stamp is taken after the actions, so their run time counts
+							// toward the next gap; skipped repeats leave it as it is.
+							thisButton.Timestamp = DateTime.Now.Ticks;
 						}
 						thisButton.Downtime += diffTime;
 					}
@@ -345,10 +349,6 @@ namespace com.dorveren.ControlRemote.NonGui
 					{
 						e.Handled = true;
 					}
-
-					// The stamp is taken after the actions, so their run time counts toward the
-					// next gap.
-					thisButton.Timestamp = DateTime.Now.Ticks;
 				}
 			}
 		}

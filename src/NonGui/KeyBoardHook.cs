@@ -43,11 +43,11 @@ namespace com.dorveren.ControlRemote.NonGui
 		}
 
 		/// <summary>
-		/// Drops the hook; true when it was set and is gone.
+		/// Drops the hook; true when no hook is set after it.
 		/// </summary>
 		public bool Stop()
 		{
-			bool dropped = _hook != IntPtr.Zero && NativeWindows.UnhookWindowsHookEx(_hook);
+			bool dropped = _hook == IntPtr.Zero || NativeWindows.UnhookWindowsHookEx(_hook);
 			_hook = IntPtr.Zero;
 			return dropped;
 		}

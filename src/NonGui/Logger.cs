@@ -106,7 +106,10 @@ namespace com.dorveren.ControlRemote.NonGui
 			{
 				Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture("en-US");
 				Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
-				EventLog.CreateEventSource(_logName, SysLogApplication);
+				if (!EventLog.SourceExists(_logName))
+				{
+					EventLog.CreateEventSource(_logName, SysLogApplication);
+				}
 			}
 			catch (ArgumentException ae)
 			{
@@ -325,12 +328,12 @@ namespace com.dorveren.ControlRemote.NonGui
 
 		public void Append(String message, LogLevelEnum level)
 		{
-			// Any type other than Event, including None, is sent to AppendFile.
+			// Event goes to the event log, File to the daily file and None nowhere.
 			if (_logType == LogTypeEnum.Event)
 			{
 				AppendEvent(message, level);
 			}
-			else
+			else if (_logType == LogTypeEnum.File)
 			{
 				AppendFile(message, level);
 			}

@@ -226,9 +226,9 @@ namespace com.dorveren.ControlRemote.NonGui
 		/// </summary>
 		private static void ShowMouseLock()
 		{
-			if (Settings.Default.CustomIcon && Program.MainForm != null)
+			if (Program.MainForm != null)
 			{
-				Program.MainForm.ShowMouseLock(mouseController.Enabled);
+				Program.MainForm.ShowMouseLock(Settings.Default.CustomIcon && mouseController.Enabled);
 			}
 		}
 	}

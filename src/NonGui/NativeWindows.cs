@@ -10,8 +10,8 @@ namespace com.dorveren.ControlRemote.NonGui
 	/// </summary>
 	internal static class NativeWindows
 	{
-		public const int SW_HIDE = 0, SW_SHOWNORMAL = 1, SW_MINIMIZE = 6, SW_MAXIMIZE = 3, SW_RESTORE = 9;
-		public const int WM_CLOSE = 0x0010, WM_SYSCOMMAND = 0x0112, WM_APPCOMMAND = 0x0319;
+		public const int SW_SHOWNORMAL = 1, SW_MINIMIZE = 6, SW_MAXIMIZE = 3, SW_RESTORE = 9;
+		public const int WM_SYSCOMMAND = 0x0112, WM_APPCOMMAND = 0x0319;
 		public const int SC_MONITORPOWER = 0xF170;
 		public const uint KEYEVENTF_KEYUP = 0x2;
 		public const uint MOUSEEVENTF_LEFTDOWN = 0x2, MOUSEEVENTF_LEFTUP = 0x4, MOUSEEVENTF_RIGHTDOWN = 0x8, MOUSEEVENTF_RIGHTUP = 0x10;

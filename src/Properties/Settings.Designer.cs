@@ -17,10 +17,6 @@ namespace com.dorveren.ControlRemote.Properties {
         
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
         
-        private bool _ignoreEvent = false;
-        
-        private string _notifyMessage = string.Empty;
-        
         public static Settings Default {
             get {
                 return defaultInstance;
@@ -277,41 +273,6 @@ namespace com.dorveren.ControlRemote.Properties {
             set {
                 this["UseNativeShellExecute"] = value;
             }
-        }
-        
-        /// <summary>Run-time only: when true, remote button events are not acted on (never saved).</summary>
-        public bool IgnoreEvent {
-            get {
-                return this._ignoreEvent;
-            }
-            set {
-                this._ignoreEvent = value;
-            }
-        }
-        
-        /// <summary>Run-time only: message waiting to be shown in the notify popup (never saved).</summary>
-        public string NotifyMessage {
-            get {
-                return this._notifyMessage;
-            }
-            set {
-                this._notifyMessage = value;
-            }
-        }
-        
-        /// <summary>
-        /// Saves the user settings. Under Mono a setting still at its default is written as an
-        /// empty value (read back as "" next start), so such values are made explicit first.
-        /// </summary>
-        public override void Save() {
-            foreach (global::System.Configuration.SettingsProperty property in this.Properties) {
-                object current = this[property.Name];
-                global::System.Configuration.SettingsPropertyValue value = this.PropertyValues[property.Name];
-                if (((value != null) && value.UsingDefaultValue)) {
-                    value.PropertyValue = current;
-                }
-            }
-            base.Save();
         }
     }
 }

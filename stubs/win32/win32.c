@@ -46,10 +46,10 @@ typedef struct { DWORD vkCode, scanCode, flags, time; ULONG_PTR dwExtraInfo; } K
 typedef struct { int32_t x, y; } POINT;
 
 enum {
-	WM_CLOSE = 0x10, WM_INPUT = 0xFF, WM_KEYDOWN = 0x100, WM_KEYUP = 0x101,
+	WM_INPUT = 0xFF, WM_KEYDOWN = 0x100, WM_KEYUP = 0x101,
 	WM_SYSKEYDOWN = 0x104, WM_SYSKEYUP = 0x105, WM_SYSCOMMAND = 0x112,
 	WM_POWERBROADCAST = 0x218, WM_APPCOMMAND = 0x319, SC_MONITORPOWER = 0xF170,
-	RID_INPUT = 0x10000003, RID_HEADER = 0x10000005, RIDEV_REMOVE = 1,
+	RID_INPUT = 0x10000003, RIDEV_REMOVE = 1,
 	WH_KEYBOARD_LL = 13, KEYEVENTF_KEYUP = 2,
 	LLKHF_INJECTED = 0x10, LLKHF_ALTDOWN = 0x20, LLKHF_UP = 0x80,
 	MCE_HWND = 0x4D430000, RAW_HANDLE = 0x52490000, RAW_SLOTS = 16,
@@ -112,7 +112,6 @@ static char *utf8(const uint16_t *s, char *out, size_t size)
 /* ---- windows we know: the ones we were handed, and Media Center's ---- */
 
 static HWND foreground, app_hwnd, mce_hwnd;
-static pid_t mce_pid;
 
 static const char *window_name(HWND h, char *buf)
 {
@@ -148,15 +147,13 @@ static pid_t find_ehshell(void)
 
 HWND FindWindowW(const uint16_t *cls, const uint16_t *title)
 {
-	char c[256], t[256];
-	if (strcmp(utf8(cls, c, sizeof c), "eHome Render Window") &&
-	    strcmp(utf8(title, t, sizeof t), "Windows Media Center"))
+	char c[256];
+	if (strcmp(utf8(cls, c, sizeof c), "eHome Render Window"))
 		return NULL;
 	pid_t pid = find_ehshell();
 	if (!pid)
 		return NULL;
 	pthread_mutex_lock(&lock);
-	mce_pid = pid;
 	mce_hwnd = (HWND)(uintptr_t)(MCE_HWND | (pid & 0xFFFF));
 	pthread_mutex_unlock(&lock);
 	return mce_hwnd;
@@ -194,22 +191,13 @@ HWND GetForegroundWindow(void)
 LRESULT SendMessageW(HWND h, UINT msg, WPARAM w, LPARAM l)
 {
 	char buf[32];
-	if (msg == WM_SYSCOMMAND && w == SC_MONITORPOWER && (l == 2 || l == -1 || l == 1))
-		trace(l == 2 ? "monitor off" : l == -1 ? "monitor on" : "monitor low power");
+	if (msg == WM_SYSCOMMAND && w == SC_MONITORPOWER && (l == 2 || l == -1))
+		trace(l == 2 ? "monitor off" : "monitor on");
 	else if (msg == WM_APPCOMMAND)
 		trace("app command %d sent to window %s", (int)((l >> 16) & 0x0FFF), window_name(h, buf));
-	else if (msg == WM_CLOSE && h && h == mce_hwnd) {
-		kill(mce_pid, SIGTERM);
-		trace("window Media Center closed");
-	} else
+	else
 		trace("message 0x%x sent to window %s", msg, window_name(h, buf));
 	return 0;
-}
-
-BOOL PostMessageW(HWND h, UINT msg, WPARAM w, LPARAM l)
-{
-	SendMessageW(h, msg, w, l);
-	return 1;
 }
 
 /* Post a message to a Mono WinForms window: its Handle is an X window. */
@@ -293,9 +281,9 @@ BOOL RegisterRawInputDevices(const RAWINPUTDEVICE *devs, UINT n, UINT cbSize)
 UINT GetRawInputData(HANDLE h, UINT cmd, void *data, UINT *size, UINT cbSizeHeader)
 {
 	uintptr_t v = (uintptr_t)h;
-	UINT slot = v & 0xFFFF, need = cmd == RID_INPUT ? RAW_SIZE : sizeof(RAWINPUTHEADER), got = (UINT)-1;
+	UINT slot = v & 0xFFFF, need = RAW_SIZE, got = (UINT)-1;
 	if (cbSizeHeader != sizeof(RAWINPUTHEADER) || !size || (v & ~(uintptr_t)0xFFFF) != RAW_HANDLE ||
-	    slot >= RAW_SLOTS || (cmd != RID_INPUT && cmd != RID_HEADER))
+	    slot >= RAW_SLOTS || cmd != RID_INPUT)
 		return got;
 	pthread_mutex_lock(&lock);
 	if (raw_used[slot] && !data) {
@@ -380,10 +368,10 @@ BOOL UnhookWindowsHookEx(HHOOK h)
 static int modifier_bit(BYTE vk)
 {
 	switch (vk) {
-	case 0x11: case 0xA2: case 0xA3: return 1;
-	case 0x12: case 0xA4: case 0xA5: return 2;
-	case 0x10: case 0xA0: case 0xA1: return 4;
-	case 0x5B: case 0x5C: return 8;
+	case 0x11: return 1;
+	case 0x12: return 2;
+	case 0x10: return 4;
+	case 0x5B: return 8;
 	}
 	return 0;
 }
@@ -479,12 +467,8 @@ void mouse_event(DWORD flags, DWORD dx, DWORD dy, DWORD data, ULONG_PTR extra)
 					"right button down", "right button up" };
 	pthread_once(&screen_once, screen_init);
 	pthread_mutex_lock(&lock);
-	if (flags & 1)
-		move_cursor(cursor_x + (int32_t)dx, cursor_y + (int32_t)dy);
 	POINT p = { cursor_x, cursor_y };
 	pthread_mutex_unlock(&lock);
-	if (flags & 1)
-		trace("pointer moved to %d,%d", p.x, p.y);
 	for (int i = 0; i < 4; i++)
 		if (flags & (2 << i))
 			trace("%s at %d,%d", button[i], p.x, p.y);
@@ -580,8 +564,6 @@ int mciSendStringW(const uint16_t *cmd16, uint16_t *ret, UINT retLen, HWND cb)
 	utf8(cmd16, cmd, sizeof cmd);
 	if (strcasestr(cmd, "door open"))
 		trace("CD door opened");
-	else if (strcasestr(cmd, "door closed"))
-		trace("CD door closed");
 	else
 		trace("mci %s", cmd);
 	if (ret && retLen)
