@@ -704,7 +704,15 @@ namespace com.dorveren.ControlRemote
             string selected = ((ComboBox)sender).Text;
             NodeValueObject n = this.GetValueObject(selected, "mouseButton", null);
             this.cboMouseBtnSelect.Enabled = !string.IsNullOrEmpty(selected);
-            this.SelectInCombo(this.cboMouseBtnSelect, n.userValue);
+            if (string.IsNullOrEmpty(n.userValue))
+            {
+                // FindString("") would match the first item and map the button to it.
+                this.cboMouseBtnSelect.SelectedIndex = -1;
+            }
+            else
+            {
+                this.SelectInCombo(this.cboMouseBtnSelect, n.userValue);
+            }
             this.SelectInTree(this.tvConfig, selected, "mouseButton",null);
         }
 
@@ -1000,11 +1008,13 @@ namespace com.dorveren.ControlRemote
         /// <summary>
         /// Reloads from the file at cfg, so unsaved edits in doc are lost. SaveConfig and
         /// SaveConfigAs call this only after writing the file, which keeps what was saved.
+        /// Nothing is pending afterwards.
         /// </summary>
         private void ReloadConfig()
         {
             // On load failure doc stays null and the list loads below can throw.
             SetFileConfig();
+            changeDelegate.ChangeDone();
             LoadTabLists(this.tabCommon);
             LoadTabLists(this.tabButtonSets);
             LoadTabLists(this.tabActions);

@@ -43,6 +43,7 @@ namespace com.dorveren.ControlRemote.Tests
 			Field<Button>(editor, "btnAddBtnAction").PerformClick();
 			Assert.IsTrue(Field<Button>(editor, "btnSave").Enabled, "the added action is a change");
 			Field<ToolStripMenuItem>(editor, "MenuItemSaveConfig").PerformClick();
+			Assert.IsFalse(Field<Button>(editor, "btnSave").Enabled, "nothing pending once saved");
 
 			LoadProcessor(Path.Combine(Dir, "default.xml")).ProcessButtonEvent(Press(RemoteControlButton.Digit6));
 			StringAssert.Contains("key down 0x4B passed to foreground window (injected) while Ctrl held", Trace());
@@ -53,6 +54,9 @@ namespace com.dorveren.ControlRemote.Tests
 		{
 			var editor = OpenEditor("<button id=\"Digit1\"/>");
 			var sets = Field<ComboBox>(editor, "cboButtonSets");
+			Select(Field<ComboBox>(editor, "cboMouseButtons"), "rightclick");
+			Assert.IsFalse(Field<Button>(editor, "btnSave").Enabled, "an unmapped mouse button alone is no change");
+			StringAssert.DoesNotContain("rightclick", Field<System.Xml.XmlDocument>(editor, "doc").OuterXml);
 
 			Select(Field<ComboBox>(editor, "cboSettings"), "mouseacc");
 			Assert.AreEqual("5", Field<Label>(editor, "lblDefSettVal").Text, "default from the built-in configuration");

@@ -364,8 +364,7 @@ namespace com.dorveren.ControlRemote.NonGui
 				{
 					StreamWriter w = File.AppendText(path);
 					w.WriteLine("----------------------------------------------------");
-					// "hh" is a 12-hour clock with no AM/PM marker.
-					w.WriteLine(now.ToString("hh:mm:ss") + "\r\n" + message);
+					w.WriteLine(now.ToString("HH:mm:ss") + "\r\n" + message);
 					w.Flush();
 					w.Close();
 				}
