@@ -61,8 +61,8 @@ namespace com.dorveren.ControlRemote
         
         /// <summary>
         /// Called by Dispose before any cleanup. Returning false skips both component disposal and
-        /// base.Dispose, so Cancel keeps the form alive. Yes saves first and then lets disposal
-        /// continue. With no pending change it always returns true.
+        /// base.Dispose, so Cancel keeps the form alive. Yes saves first and lets disposal continue
+        /// once the change was written. With no pending change it always returns true.
         /// </summary>
         protected bool BeforeDisposing(bool disposing)
         {
@@ -77,7 +77,7 @@ namespace com.dorveren.ControlRemote
                 {
                     case DialogResult.Yes:
                         btnSave_Click(null,null);
-                        return true;
+                        return !changeDelegate.ChangePending;
                     case DialogResult.No:
                         return true;
                     case DialogResult.Cancel:
@@ -113,7 +113,8 @@ namespace com.dorveren.ControlRemote
         }
 
         /// <summary>
-        /// Owner draw for the button combos. A new SolidBrush is created for every item drawn.
+        /// Owner draw for the button combos. The brush and the bold font made for an item are
+        /// disposed once it is drawn.
         /// </summary>
         private void DrawComboItem(Object sender, DrawItemEventArgs e, string bsId)
         {
@@ -138,7 +139,14 @@ namespace com.dorveren.ControlRemote
                 }
                 e.DrawBackground();
                 e.DrawFocusRectangle();
-                e.Graphics.DrawString(item, font,new SolidBrush(itemColor) , e.Bounds);
+                using (Brush brush = new SolidBrush(itemColor))
+                {
+                    e.Graphics.DrawString(item, font, brush, e.Bounds);
+                }
+                if (font != cbo.Font)
+                {
+                    font.Dispose();
+                }
             }
         }
 
@@ -164,7 +172,11 @@ namespace com.dorveren.ControlRemote
         private void btnSave_Click(Object sender, EventArgs e)
         {
             SaveConfig();
-            changeDelegate.ChangeDone();
+            // A new config with no path is written only when Save As got a file name.
+            if (!String.IsNullOrEmpty(cfg))
+            {
+                changeDelegate.ChangeDone();
+            }
         }
 
         private void setNodeNames()
@@ -262,21 +274,24 @@ namespace com.dorveren.ControlRemote
             {
                 string nodeString = inXmlNode.Name;
                 string attribString = string.Empty;
-                // Attributes is null for non-element nodes such as text, and iterating it throws.
-                // AddNode passes text nodes here.
-                foreach (XmlNode attrib in inXmlNode.Attributes)
+                // Attributes is null for non-element nodes such as text, which AddNode passes here;
+                // they show their name alone.
+                if (inXmlNode.Attributes != null)
                 {
-                    if(!nodeString.Equals("button"))
+                    foreach (XmlNode attrib in inXmlNode.Attributes)
                     {
-                        attribString += attrib.Name + "=\"" + attrib.Value + "\" ";
-                    }
-                    else if(attrib.Name.Equals("id"))
-                    {
-                        nodeString = attrib.Value;
-                    }
-                    else
-                    {
-                        attribString += attrib.Name + "=\"" + attrib.Value + "\" ";
+                        if(!nodeString.Equals("button"))
+                        {
+                            attribString += attrib.Name + "=\"" + attrib.Value + "\" ";
+                        }
+                        else if(attrib.Name.Equals("id"))
+                        {
+                            nodeString = attrib.Value;
+                        }
+                        else
+                        {
+                            attribString += attrib.Name + "=\"" + attrib.Value + "\" ";
+                        }
                     }
                 }
                 if(attribString.Length > 0)
@@ -450,8 +465,8 @@ namespace com.dorveren.ControlRemote
             nvo.userName = string.Empty;
             string xmlid = id;
             // Default keys are "tag_id", so "setting" with id "volume" gives "setting_volume". An
-            // id that already starts with the tag is used unchanged as the key.
-            if (!xmlid.StartsWith(tag))
+            // id that already starts with "tag_" is used unchanged as the key.
+            if (!xmlid.StartsWith(tag + "_"))
             {
                 xmlid = tag + "_" + id;
             }
@@ -555,12 +570,16 @@ namespace com.dorveren.ControlRemote
         /// <summary>
         /// Asks for a new set name near the clicked button. A duplicate or reserved name shows a
         /// message and asks again by calling itself, so each rejected try adds one level of
-        /// recursion.
+        /// recursion. With no document loaded there is nothing to add the set to.
         /// </summary>
         private void btnAddBs_Click(object sender, EventArgs e)
         {
+            if (this.doc == null)
+            {
+                return;
+            }
             Control ctrl = (Control)sender;
-            Point screenPoint = ctrl.PointToScreen(ctrl.Location);
+            Point screenPoint = ctrl.Parent.PointToScreen(ctrl.Location);
             int screenX = screenPoint.X;
             int screenY = screenPoint.Y;
             // Default suggestion: with 2 sets listed, "New Set 3".
@@ -643,6 +662,11 @@ namespace com.dorveren.ControlRemote
             string str = null;
             XmlNodeList nl = null;
             cbo.Items.Clear();
+            // With no document loaded (a missing or broken file) the combo stays empty.
+            if (this.doc == null)
+            {
+                return;
+            }
             if(lookIn == LISTUSE.DEFAULTS)
             {
                 // Matches on LocalName, so prefixed elements still count. The "tag_id" key is not
@@ -916,12 +940,16 @@ namespace com.dorveren.ControlRemote
         
         private void SaveConfig()
         {
-            // Saving needs a target path. A new config has an empty cfg, so this does nothing
-            // until Save As.
+            // Saving needs a target path. A new config has an empty cfg, so it asks for one with
+            // Save As.
             if(doc != null && !String.IsNullOrEmpty(cfg))
             {
                 doc.Save(cfg);
                 ReloadConfig();
+            }
+            else
+            {
+                SaveConfigAs();
             }
         }
         
@@ -948,8 +976,8 @@ namespace com.dorveren.ControlRemote
         }
         
         /// <summary>
-        /// Starts from the built-in default config with no file path, so plain Save does nothing
-        /// until Save As sets one.
+        /// Starts from the built-in default config with no file path, so plain Save asks for one
+        /// with Save As.
         /// </summary>
         private void SetNewConfig()
         {
@@ -1012,7 +1040,7 @@ namespace com.dorveren.ControlRemote
         /// </summary>
         private void ReloadConfig()
         {
-            // On load failure doc stays null and the list loads below can throw.
+            // On load failure doc stays null and the lists below stay empty.
             SetFileConfig();
             changeDelegate.ChangeDone();
             LoadTabLists(this.tabCommon);

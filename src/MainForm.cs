@@ -275,8 +275,6 @@ namespace com.dorveren.ControlRemote
                 SetEnabled(false);
                 return;
             }
-            // A successful load enables the program, so the start setting is applied after it.
-            _isEnabled = _isEnabled && Settings.Default.StartEnabled;
             SetState();
         }
 
@@ -500,7 +498,9 @@ namespace com.dorveren.ControlRemote
                 MessageBox.Show(this, message, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
-            SetEnabled(true);
+            // The user's Enable/Disable choice stays; a load that follows a failed one (the Enable
+            // item greyed) enables the program again.
+            SetEnabled(_isEnabled || !MenuEnable.Enabled);
             MenuEnable.Enabled = true;
             // Written after a successful load, so a failed switch keeps the last good file as the
             // one reloaded on resume or restart.
@@ -535,9 +535,13 @@ namespace com.dorveren.ControlRemote
 
         private void SetEnabled(bool state)
         {
-            // The old icon is disposed before replacement; SetState repeats the same swap, so the
-            // icon is set twice per call.
+            // The old icon and menu image are disposed before replacement; SetState repeats the
+            // same swap, so the icon is set twice per call.
             TrayIcon.Icon.Dispose();
+            if (MenuEnable.Image != null)
+            {
+                MenuEnable.Image.Dispose();
+            }
 
             if (state)
             {
@@ -556,6 +560,10 @@ namespace com.dorveren.ControlRemote
         private void SetState()
         {
             TrayIcon.Icon.Dispose();
+            if (MenuEnable.Image != null)
+            {
+                MenuEnable.Image.Dispose();
+            }
             TrayIcon.Icon = _isEnabled ? Properties.Resources.AppIcon_new : Properties.Resources.AppIcon_new_dis;
             MenuEnable.Image = _isEnabled ? Properties.Resources.AppIcon_new_dis.ToBitmap() : Properties.Resources.AppIcon_new.ToBitmap();
 
@@ -594,9 +602,12 @@ namespace com.dorveren.ControlRemote
             string log = "APM Resume... ";
             log += "resetting hooks. ";
             // Hooks are dropped before being set again so a registration left over from before
-            // standby is not doubled.
+            // standby is not doubled; a disabled program gets none.
             DropHooks();
-            SetHooks();
+            if (_isEnabled)
+            {
+                SetHooks();
+            }
             SetMenuItems();
             // Reloading rebuilds the button processor, which PowerSuspend reset, so actions work
             // again after resume.

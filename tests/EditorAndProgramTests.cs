@@ -15,9 +15,9 @@ namespace com.dorveren.ControlRemote.Tests
 	[TestFixture]
 	public class EditorAndProgramTests : TestBase
 	{
-		private EditConfigForm OpenEditor(string buttons)
+		private EditConfigForm OpenEditor(string buttons, string more = "")
 		{
-			WriteConfig("default.xml", buttons, "<mouseButtons><mouseButton id=\"leftclick\" value=\"Enter\"/></mouseButtons>");
+			WriteConfig("default.xml", buttons, more + "<mouseButtons><mouseButton id=\"leftclick\" value=\"Enter\"/></mouseButtons>");
 			var editor = new EditConfigForm();
 			editor.Show();
 			Application.DoEvents();
@@ -90,22 +90,55 @@ namespace com.dorveren.ControlRemote.Tests
 		}
 
 		[Test]
+		public void EditorLoadsTextContentAndMissingFile()
+		{
+			Answer("", "OK");
+			var editor = OpenEditor("<button id=\"Digit1\"/>", "<setting id=\"note\">some text</setting>");
+			Assert.IsEmpty(Dialogs, "no error while building the tree");
+			Assert.AreEqual(1, Field<TreeView>(editor, "tvConfig").Nodes.Find("buttonset", true).Length);
+			editor.Dispose();
+
+			Settings.Default.ButtonConfig = "missing.xml";
+			Exception thrown = null;
+			System.Threading.ThreadExceptionEventHandler record = (o, e) => thrown = e.Exception;
+			Application.ThreadException += record;
+			editor = new EditConfigForm();
+			editor.Show();
+			Application.ThreadException -= record;
+			Answer("New ButtonSet", "OK", "extra");
+			Call(editor, "btnAddBs_Click", Field<Button>(editor, "btnAddBs"), EventArgs.Empty);
+
+			Assert.IsNull(thrown, "the form loads");
+			StringAssert.StartsWith("<Failed to load", Field<TextBox>(editor, "txtPath").Text);
+			Assert.IsEmpty(Field<ComboBox>(editor, "cboButtonSets").Items);
+			Assert.IsEmpty(Dialogs, "no set without a document");
+		}
+
+		[Test]
 		public void EditorNewConfigAsksToSaveOnClose()
 		{
 			var editor = OpenEditor("<button id=\"Digit1\"/>");
 			Field<ToolStripMenuItem>(editor, "MenuItemNewConfig").PerformClick();
 			Answer("New ButtonSet", "OK", "extra");
 			Call(editor, "btnAddBs_Click", Field<Button>(editor, "btnAddBs"), EventArgs.Empty);
+			Answer("Save As", "Cancel");
+			Field<Button>(editor, "btnSave").PerformClick();
+			Assert.IsTrue(Field<Button>(editor, "btnSave").Enabled, "no file name, nothing written");
 
+			Answer("Save changes", "Yes");
+			Answer("Save As", "Cancel");
+			Field<ToolStripMenuItem>(editor, "MenuItemClose").PerformClick();
+			Assert.IsTrue(Pump(() => Dialogs.Count == 4));
+			Assert.IsFalse(editor.IsDisposed, "unsaved, so still open");
 			Answer("Save changes", "Cancel");
 			Field<ToolStripMenuItem>(editor, "MenuItemClose").PerformClick();
-			Assert.IsTrue(Pump(() => Dialogs.Count == 2));
+			Assert.IsTrue(Pump(() => Dialogs.Count == 5));
 			Assert.IsFalse(editor.IsDisposed);
 			Answer("Save changes", "No");
 			Field<ToolStripMenuItem>(editor, "MenuItemClose").PerformClick();
 
 			Assert.IsTrue(Pump(() => editor.IsDisposed));
-			Assert.AreEqual(new[] { "New ButtonSet", "Save changes", "Save changes" }, Dialogs.ToArray());
+			Assert.AreEqual(new[] { "New ButtonSet", "Save As", "Save changes", "Save As", "Save changes", "Save changes" }, Dialogs.ToArray());
 		}
 
 		[Test]
@@ -149,15 +182,18 @@ namespace com.dorveren.ControlRemote.Tests
 			string marker = "event " + Guid.NewGuid();
 
 			log.Info(marker);
+			log.LogLevel = Logger.LogLevelEnum.Debug;
+			log.Debug(marker + " debug");
 
 			Assert.IsEmpty(Dialogs);
 			Assert.AreEqual(Logger.LogTypeEnum.Event, log.LogType);
-			bool found = false;
+			int found = 0;
 			foreach (string f in Directory.GetFiles(folder.Substring(6), "*", SearchOption.AllDirectories))
 			{
-				found |= File.ReadAllText(f).Contains(marker);
+				string entry = File.ReadAllText(f);
+				found += entry.Contains(marker) && entry.Contains("Source: ControlRemote" + Environment.NewLine) ? 1 : 0;
 			}
-			Assert.IsTrue(found);
+			Assert.AreEqual(2, found, "both under the registered source");
 		}
 
 		[Test]

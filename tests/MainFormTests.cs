@@ -48,7 +48,7 @@ namespace com.dorveren.ControlRemote.Tests
 			var file = (ToolStripMenuItem)Menu("MenuConfigFiles").DropDownItems[0];
 			Assert.AreEqual("default.xml", file.Text);
 			Assert.IsTrue(file.Checked);
-			Assert.AreEqual(!startEnabled, Trace().Contains("keyboard hook dropped"));
+			Assert.AreEqual(startEnabled, Trace().Contains("keyboard hook set"), "no hook while disabled");
 		}
 
 		[TestCase(null, "Configuration file not found.", TestName = "Job1_MissingFileDisables")]
@@ -106,8 +106,9 @@ namespace com.dorveren.ControlRemote.Tests
 			Start();
 
 			Menu("MenuEnable").PerformClick();
+			Menu("MenuReloadConfigFile").PerformClick();
 			Remote("Digit2");
-			Assert.AreEqual("E&nable", Menu("MenuEnable").Text);
+			Assert.AreEqual("E&nable", Menu("MenuEnable").Text, "a reload keeps it disabled");
 			Assert.IsTrue(Menu("MenuSetHooks").Enabled && !Menu("MenuDropHooks").Enabled, "debug menu follows the dropped hook");
 			StringAssert.Contains("keyboard hook dropped", Trace());
 			StringAssert.Contains("key down 0x32 passed", Trace());
@@ -218,6 +219,13 @@ namespace com.dorveren.ControlRemote.Tests
 			Assert.IsTrue(TraceShows("keyboard hook set"));
 			Remote("Play");
 			Assert.IsTrue(TraceShows("key down 0x50"));
+
+			Menu("MenuEnable").PerformClick();
+			int set = Count(Trace(), "keyboard hook set"), removed = Count(Trace(), "raw input removed");
+			Remote("resume");
+			Assert.IsTrue(Pump(() => Count(Trace(), "raw input removed") == removed + 2));
+			Assert.AreEqual(set, Count(Trace(), "keyboard hook set"), "no hooks while disabled");
+			Assert.AreEqual("E&nable", Menu("MenuEnable").Text);
 		}
 
 		[Test]

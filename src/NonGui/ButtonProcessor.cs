@@ -752,7 +752,7 @@ namespace com.dorveren.ControlRemote.NonGui
 								continue;
 							}
 							var sid = GetAttributeValue(ac, "id", null);
-							if (sid == null || _actions[sid] == null)
+							if (sid == null || !_actions.ContainsKey(sid))
 							{
 								continue;
 							}
@@ -865,7 +865,8 @@ namespace com.dorveren.ControlRemote.NonGui
 		public static String GetAttributeValue(XmlNode n, String attr, String defaultVal)
 		{
 			String s;
-			var item = n.Attributes.GetNamedItem(attr);
+			// Text and other non-element nodes have no attributes and give the default.
+			var item = n.Attributes == null ? null : n.Attributes.GetNamedItem(attr);
 			if (item != null)
 			{
 				s = item.Value;

@@ -102,6 +102,7 @@ namespace com.dorveren.ControlRemote.NonGui
 			// The culture is switched so the exception text matches the English message compared
 			// below.
 			CultureInfo origCulture = Thread.CurrentThread.CurrentCulture;
+			CultureInfo origUICulture = Thread.CurrentThread.CurrentUICulture;
 			try
 			{
 				Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture("en-US");
@@ -135,7 +136,7 @@ namespace com.dorveren.ControlRemote.NonGui
 			finally
 			{
 				Thread.CurrentThread.CurrentCulture = origCulture;
-				Thread.CurrentThread.CurrentUICulture = origCulture;
+				Thread.CurrentThread.CurrentUICulture = origUICulture;
 				if (error)
 				{
 					MessageBox.Show(err, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -362,11 +363,13 @@ namespace com.dorveren.ControlRemote.NonGui
 
 				try
 				{
-					StreamWriter w = File.AppendText(path);
-					w.WriteLine("----------------------------------------------------");
-					w.WriteLine(now.ToString("HH:mm:ss") + "\r\n" + message);
-					w.Flush();
-					w.Close();
+					using (StreamWriter w = File.AppendText(path))
+					{
+						w.WriteLine("----------------------------------------------------");
+						w.WriteLine(now.ToString("HH:mm:ss") + "\r\n" + message);
+						w.Flush();
+						w.Close();
+					}
 				}
 				catch (Exception e)
 				{
@@ -386,10 +389,11 @@ namespace com.dorveren.ControlRemote.NonGui
 			if (level <= _logLevel)
 			{
 				String source = _logName;
-				// At Debug the source name gets a suffix, such as "name - Debug".
+				// Entries go under the source InitializeEventLog registered; at Debug the message
+				// gets a prefix, such as "Debug - message".
 				if (_logLevel == LogLevelEnum.Debug)
 				{
-					source = source + " - " + GetLogLevelName();
+					message = GetLogLevelName() + " - " + message;
 				}
 				// Error and Warn keep the Error entry type; only Info and Debug map to
 				// Information.

@@ -130,20 +130,25 @@ namespace com.dorveren.ControlRemote.NonGui
         {
             FileStream fs = File.Create(outputName);
             BinaryWriter writer = new BinaryWriter(fs);
-            writer.Write(ba);
+            try
+            {
+                writer.Write(ba);
+            }
+            finally
+            {
+                writer.Close();
+                fs.Close();
 
-            writer.Close();
-            fs.Close();
-
-            fs.Dispose();
+                fs.Dispose();
+            }
         }
         #endregion
 
         #region Object cloning, function to clone one object with current values to a new object
 
         /// <summary>
-        /// Copies only public instance properties that have a setter, and the copy is shallow:
-        /// reference-typed values end up shared with the source. The type needs a public
+        /// Copies only public instance properties that have a setter and no index, and the copy is
+        /// shallow: reference-typed values end up shared with the source. The type needs a public
         /// parameterless constructor, and a null argument throws.
         /// </summary>
         public static object CloneObject(object o)
@@ -157,7 +162,8 @@ namespace com.dorveren.ControlRemote.NonGui
 
             foreach (PropertyInfo pi in properties)
             {
-                if (pi.CanWrite)
+                // Indexers take arguments and have no single value to copy.
+                if (pi.CanWrite && pi.GetIndexParameters().Length == 0)
                 {
                     pi.SetValue(p, pi.GetValue(o, null), null);
                 }
