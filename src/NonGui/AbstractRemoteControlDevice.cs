@@ -148,7 +148,7 @@ namespace com.dorveren.ControlRemote.NonGui
 		private static int GetVirtualKey(Message m)
 		{
 			int wp = m.WParam.ToInt32();
-			if (wp == 0x100 || wp == 0x101 || wp == 0x104 || wp == 0x105)
+			if (wp == (int)RemoteMsg.WM_KEYDOWN || wp == (int)RemoteMsg.WM_KEYUP || wp == 0x104 || wp == 0x105)
 			{
 				return Marshal.ReadInt32(m.LParam);
 			}

@@ -180,7 +180,7 @@ namespace com.dorveren.ControlRemote.NonGui
 
 					// Actions load before the button set, because buttons resolve toggleAction and
 					// action references from _actions.
-					NullDictionaryConfig(_actions);
+					ClearDictionaryConfig(_actions);
 					LoadActions();
 					LoadButtonSet(_currentButtonSet);
 				}
@@ -210,9 +210,9 @@ namespace com.dorveren.ControlRemote.NonGui
 		/// </summary>
 		private void LoadButtonSet(string newBsName)
 		{
-			NullDictionaryConfig(_buttons);
-			NullDictionaryConfig(ShortCutList);
-			NullDictionaryConfig(_globals);
+			ClearDictionaryConfig(_buttons);
+			ClearDictionaryConfig(ShortCutList);
+			ClearDictionaryConfig(_globals);
 
 			_currentButtonSet = newBsName;
 
@@ -240,7 +240,7 @@ namespace com.dorveren.ControlRemote.NonGui
 
 				// Only key-down style messages reach the mouse controller; an unmapped button
 				// passes its own id.
-				if (Macros.mouseController.Enabled && (e.message.Msg == 0x0100 || e.message.Msg == 0x00FF))
+				if (Macros.mouseController.Enabled && (e.message.Msg == (int)RemoteMsg.WM_KEYDOWN || e.message.Msg == (int)RemoteMsg.WM_INPUT))
 				{
 					_mousebuttons.TryGetValue(id, out mousebtn);
 
@@ -286,7 +286,7 @@ namespace com.dorveren.ControlRemote.NonGui
 					{
 						// A key-up style value in WParam, or an unknown button, resets the repeat
 						// timer so the next press fires at once.
-						if (e.message.WParam.ToInt32() == 0x0101 || e.message.WParam.ToInt32() == 0x105 || e.Button.Equals(RemoteControlButton.Unknown))
+						if (e.message.WParam.ToInt32() == (int)RemoteMsg.WM_KEYUP || e.message.WParam.ToInt32() == 0x105 || e.Button.Equals(RemoteControlButton.Unknown))
 						{
 							thisButton.Timestamp = ButtonConfigSpec.VAL_RESET;
 							thisButton.Downtime = ButtonConfigSpec.VAL_RESET;
@@ -305,13 +305,11 @@ namespace com.dorveren.ControlRemote.NonGui
 
 					try
 					{
-						// Ticks are 100 ns, so dividing by 10000 gives milliseconds; 15000000
-						// ticks give 1500 ms.
-						long nowMillisec = DateTime.Now.Ticks / 10000;
+						long nowMillisec = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 						long tstampMillisec = nowMillisec;
 						if (thisButton.Timestamp != ButtonConfigSpec.VAL_RESET)
 						{
-							tstampMillisec = thisButton.Timestamp / 10000;
+							tstampMillisec = thisButton.Timestamp / TimeSpan.TicksPerMillisecond;
 						}
 
 						long diffTime = nowMillisec - tstampMillisec;
@@ -440,14 +438,14 @@ namespace com.dorveren.ControlRemote.NonGui
 
 			XmlNodeList nodes = _xml.GetElementsByTagName("globalbutton");
 
-			foreach (XmlNode action in nodes)
+			foreach (XmlNode node in nodes)
 			{
-				var id = GetAttributeValue(action, "id", null);
+				var id = GetAttributeValue(node, "id", null);
 				if (id != null && !string.Empty.Equals(id))
 				{
 					try
 					{
-						_globals.Add(id, GetActionConfig(action));
+						_globals.Add(id, GetActionConfig(node));
 					}
 					catch (KeyNotFoundException)
 					{
@@ -459,7 +457,6 @@ namespace com.dorveren.ControlRemote.NonGui
 					Program.Log.Error("Button xml node " + id + " is missing attribute id.");
 				}
 			}
-			nodes = null;
 		}
 
 		/// <summary>
@@ -470,12 +467,12 @@ namespace com.dorveren.ControlRemote.NonGui
 		{
 			XmlNodeList nodes = _xml.GetElementsByTagName("setting");
 
-			foreach (XmlNode action in nodes)
+			foreach (XmlNode node in nodes)
 			{
-				var id = GetAttributeValue(action, "id", null);
+				var id = GetAttributeValue(node, "id", null);
 				if (id != null)
 				{
-					var value = GetAttributeValue(action, "value", null);
+					var value = GetAttributeValue(node, "value", null);
 					if (value != null)
 					{
 						value = value.ToLower();
@@ -483,7 +480,6 @@ namespace com.dorveren.ControlRemote.NonGui
 					}
 				}
 			}
-			nodes = null;
 		}
 
 		private void SetSetting(string sid, string val)
@@ -542,7 +538,6 @@ namespace com.dorveren.ControlRemote.NonGui
 					Program.Log.Error("Custom action xml node " + id + " is missing attribute id.");
 				}
 			}
-			nodes = null;
 		}
 
 		private void LoadButtons(String bsName)
@@ -553,16 +548,16 @@ namespace com.dorveren.ControlRemote.NonGui
 			}
 			// goDeep gathers button nodes nested at any depth below the set.
 			var nodes = GetNodesOfChildByTag(_xml, "buttonset", "id", bsName, "button", true);
-			foreach (XmlNode action in nodes)
+			foreach (XmlNode node in nodes)
 			{
-				var id = GetAttributeValue(action, "id", null);
+				var id = GetAttributeValue(node, "id", null);
 				if (id != null && !string.Empty.Equals(id))
 				{
 					try
 					{
 						// A duplicate id throws ArgumentException, which is not caught here and
 						// fails the load.
-						_buttons.Add(id, GetActionConfig(action));
+						_buttons.Add(id, GetActionConfig(node));
 					}
 					catch (KeyNotFoundException)
 					{
@@ -574,7 +569,6 @@ namespace com.dorveren.ControlRemote.NonGui
 					Program.Log.Error("Button xml node " + id + " is missing attribute id.");
 				}
 			}
-			nodes = null;
 		}
 
 		private void LoadShortCuts(String bsName)
@@ -590,16 +584,14 @@ namespace com.dorveren.ControlRemote.NonGui
 				var list = new List<XmlNode>();
 				GetNodesInTreeByTag(list, parent, "shortcut");
 
-				nodes = null;
-
-				foreach (XmlNode action in list)
+				foreach (XmlNode node in list)
 				{
-					var id = GetAttributeValue(action, "id", null);
+					var id = GetAttributeValue(node, "id", null);
 					if (id != null && !string.Empty.Equals(id))
 					{
 						try
 						{
-							ShortCutList.Add(id, GetActionConfig(action));
+							ShortCutList.Add(id, GetActionConfig(node));
 						}
 						catch (KeyNotFoundException)
 						{
@@ -611,7 +603,6 @@ namespace com.dorveren.ControlRemote.NonGui
 						Program.Log.Error("Shortcut xml node " + id + " is missing attribute id.");
 					}
 				}
-				list = null;
 			}
 		}
 
@@ -623,19 +614,19 @@ namespace com.dorveren.ControlRemote.NonGui
 			}
 			XmlNodeList nodes = _xml.GetElementsByTagName("mouseButton");
 
-			foreach (XmlNode action in nodes)
+			foreach (XmlNode node in nodes)
 			{
-				var value = GetAttributeValue(action, "value", null);
+				var value = GetAttributeValue(node, "value", null);
 				if (value != null && !string.Empty.Equals(value))
 				{
 					try
 					{
-						var didref = GetAttributeValue(action, "id", null);
-						if (didref != null && !string.Empty.Equals(didref))
+						var commandId = GetAttributeValue(node, "id", null);
+						if (commandId != null && !string.Empty.Equals(commandId))
 						{
 							// Keyed by value, which is the remote button id, mapping to the mouse
 							// command id.
-							_mousebuttons.Add(value, didref);
+							_mousebuttons.Add(value, commandId);
 						}
 					}
 					catch (KeyNotFoundException)
@@ -655,7 +646,6 @@ namespace com.dorveren.ControlRemote.NonGui
 					Program.Log.Info("Button xml node " + value + " is missing attribute value.");
 				}
 			}
-			nodes = null;
 		}
 
 		/// <summary>
@@ -726,10 +716,10 @@ namespace com.dorveren.ControlRemote.NonGui
 						case "sendkeys":
 							key = GetAttributeValue(ac, "key", null);
 
-							var ctrlBool = ((GetAttributeValue(ac, "ctrl", string.Empty).Equals("true")));
-							var altBool = ((GetAttributeValue(ac, "alt", string.Empty).Equals("true")));
-							var shiftBool = ((GetAttributeValue(ac, "shift", string.Empty).Equals("true")));
-							var winBool = ((GetAttributeValue(ac, "win", string.Empty).Equals("true")));
+							var ctrlBool = GetAttributeValue(ac, "ctrl", string.Empty).Equals("true");
+							var altBool = GetAttributeValue(ac, "alt", string.Empty).Equals("true");
+							var shiftBool = GetAttributeValue(ac, "shift", string.Empty).Equals("true");
+							var winBool = GetAttributeValue(ac, "win", string.Empty).Equals("true");
 							newConfig.AddAction(new ButtonKeySend(ctrlBool, altBool, shiftBool, winBool, key));
 							break;
 
@@ -875,7 +865,6 @@ namespace com.dorveren.ControlRemote.NonGui
 			{
 				s = defaultVal;
 			}
-			item = null;
 			return s;
 		}
 
@@ -898,16 +887,11 @@ namespace com.dorveren.ControlRemote.NonGui
 			return n.Attributes.GetNamedItem(attr);
 		}
 
-		/// <summary>
-		/// Only clears the dictionary; setting the local parameter to null leaves the caller's
-		/// field as it is.
-		/// </summary>
-		public static void NullDictionaryConfig(Dictionary<string, ButtonConfig> d)
+		public static void ClearDictionaryConfig(Dictionary<string, ButtonConfig> d)
 		{
 			if (d != null)
 			{
 				d.Clear();
-				d = null;
 			}
 		}
 
@@ -919,11 +903,11 @@ namespace com.dorveren.ControlRemote.NonGui
 			XmlNodeList bs = doc.GetElementsByTagName(parentTag);
 			List<XmlNode> retList = new List<XmlNode>();
 			XmlNode parent = null;
-			String pavs = null;
+			String attributeValue = null;
 			foreach (XmlNode n in bs)
 			{
-				pavs = GetAttributeValue(n, parentAttribute, string.Empty);
-				if (pavs.Equals(parentAttributeValue))
+				attributeValue = GetAttributeValue(n, parentAttribute, string.Empty);
+				if (attributeValue.Equals(parentAttributeValue))
 				{
 					parent = n;
 					break;
