@@ -105,7 +105,7 @@ namespace com.dorveren.ControlRemote
         /// </summary>
         private void ButtonCombo_DrawItemBs(Object sender, DrawItemEventArgs e)
         {
-            string bsid = ((string)cboButtonSets.SelectedItem);
+            string bsid = (string)cboButtonSets.SelectedItem;
             if (!string.IsNullOrEmpty(bsid))
             {
                 DrawComboItem(sender, e, bsid);
@@ -124,11 +124,10 @@ namespace com.dorveren.ControlRemote
                 ComboBox cbo = (ComboBox)sender;
                 string item = (string)cbo.Items[e.Index];
                 Font font = null;
-                // ButtonIsUsed returns USEDINBS (3) only when a set id is given and USED (2) only
-                // without one, so comparing the cast to 3 or 2 picks whichever "has child actions"
-                // value the caller's mode can produce. Such items are drawn bold red. Reordering
-                // the NODEUSAGE members shifts these numbers and silently breaks the highlight.
-                if ((int)ButtonIsUsed(item, "button", bsId) == (bsId != null ? 3 : 2))
+                // ButtonIsUsed returns USEDINBS only when a set id is given and USED only without
+                // one, so this picks whichever "has child actions" value the caller's mode can
+                // produce. Such items are drawn bold red.
+                if (ButtonIsUsed(item, "button", bsId) == (bsId != null ? NODEUSAGE.USEDINBS : NODEUSAGE.USED))
                 {
                     itemColor = Color.Red;
                     font = new Font(cbo.Font.FontFamily,cbo.Font.Size,FontStyle.Bold);
@@ -205,8 +204,7 @@ namespace com.dorveren.ControlRemote
                 this.tvConfig.ImageList = this.imglistNodes;
                 this.tvConfig.Nodes.Clear();
                 this.tvConfig.Nodes.Add(new TreeNode(doc.DocumentElement.Name));
-                TreeNode tNode = new TreeNode();
-                tNode = this.tvConfig.Nodes[0];
+                TreeNode tNode = this.tvConfig.Nodes[0];
                 tNode.ImageKey = tNode.SelectedImageKey = "default";
                 AddNode(doc.DocumentElement,tNode);
                 this.tvConfig.ExpandAll();
@@ -391,7 +389,6 @@ namespace com.dorveren.ControlRemote
         /// </summary>
         private void LoadDefaultsList()
         {
-            this.default_nodes = null;
             this.default_nodes = new Dictionary<String, XmlNode>();
             string id = null;
             string tag = null;
@@ -580,12 +577,8 @@ namespace com.dorveren.ControlRemote
             }
             Control ctrl = (Control)sender;
             Point screenPoint = ctrl.Parent.PointToScreen(ctrl.Location);
-            int screenX = screenPoint.X;
-            int screenY = screenPoint.Y;
             // Default suggestion: with 2 sets listed, "New Set 3".
-            int itemCount = this.cboButtonSets.Items.Count + 1;
-            string countStr = Convert.ToString(itemCount);
-            var ib = InputBox.Show("Name of new ButtonSet?", "New ButtonSet", "New Set " + countStr, null, screenX, screenY);
+            var ib = InputBox.Show("Name of new ButtonSet?", "New ButtonSet", "New Set " + (this.cboButtonSets.Items.Count + 1), null, screenPoint.X, screenPoint.Y);
             if (ib.OK)
             {
                 string bsName = ib.Text;
@@ -631,7 +624,7 @@ namespace com.dorveren.ControlRemote
                 if (bsNode != null)
                 {
                     bsNode.ParentNode.RemoveChild(bsNode);
-                    this.changeDelegate.Change((object)this.btnRemBs, bsIdStr, this.cboButtonSets.SelectedItem);
+                    this.changeDelegate.Change(this.btnRemBs, bsIdStr, this.cboButtonSets.SelectedItem);
                     this.LoadTabLists(this.tabButtonSets);
                 }
             }
@@ -826,7 +819,7 @@ namespace com.dorveren.ControlRemote
         private void cboButtonSets_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.cboBsButtons.Items.Clear();
-            ComboBox cbo = ((ComboBox)sender);
+            ComboBox cbo = (ComboBox)sender;
             this.btnRemBs.Enabled = cbo.SelectedIndex > -1 && !"default".Equals(cbo.SelectedItem);
             if (cbo.SelectedIndex > -1)
             {
@@ -1118,9 +1111,7 @@ namespace com.dorveren.ControlRemote
             }
             if (gb != null)
             {
-                int x = 3;
-                int y = 132;
-                gb.Location = new System.Drawing.Point(x, y);
+                gb.Location = new System.Drawing.Point(3, 132);
                 gb.Visible = true;
             }
         }
