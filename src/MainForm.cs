@@ -21,7 +21,7 @@ namespace com.dorveren.ControlRemote
         private bool _exiting = false;
         private AbstractRemoteControlDevice _remote;
         private ButtonProcessor _buttonProcessor;
-        private ButtonTestForm _buttontestForm = null;
+        private ButtonTestForm _buttonTestForm = null;
         private System.ComponentModel.IContainer components = null;
         private EditConfigForm _editConfigForm = null;
         private ViewConfigForm _viewConfigForm = null;
@@ -111,7 +111,7 @@ namespace com.dorveren.ControlRemote
             this.MenuEnable,
             this.MenuDebug,
             this.MenuExit});
-            this.TrayMenu.Name = "trayMnu1";
+            this.TrayMenu.Name = "TrayMenu";
             this.TrayMenu.Size = new System.Drawing.Size(227, 224);
             // 
             // MenuEditConfig
@@ -136,7 +136,7 @@ namespace com.dorveren.ControlRemote
             // 
             // MenuReloadConfigFile
             // 
-            this.MenuReloadConfigFile.Image = ((System.Drawing.Image)(Properties.Resources.reload));
+            this.MenuReloadConfigFile.Image = Properties.Resources.reload;
             this.MenuReloadConfigFile.Name = "MenuReloadConfigFile";
             this.MenuReloadConfigFile.Size = new System.Drawing.Size(226, 22);
             this.MenuReloadConfigFile.Text = "&Reload current configuration";
@@ -151,7 +151,7 @@ namespace com.dorveren.ControlRemote
             // 
             // MenuSettings
             // 
-            this.MenuSettings.Image = ((System.Drawing.Image)(Properties.Resources.tools2));
+            this.MenuSettings.Image = Properties.Resources.tools2;
             this.MenuSettings.ImageTransparentColor = System.Drawing.Color.White;
             this.MenuSettings.Name = "MenuSettings";
             this.MenuSettings.Size = new System.Drawing.Size(226, 22);
@@ -334,7 +334,7 @@ namespace com.dorveren.ControlRemote
                                 // action ran.
                                 if (message.Msg == (int)RemoteMsg.WM_INPUT && rce.Handled)
                                 {
-                                    message.Result = (IntPtr)0;
+                                    message.Result = IntPtr.Zero;
                                     dispatchMessage = false;
                                 }
                                 Program.Log.Debug("WndProc processed " + rce.Button + ", " + rce.message.Msg);
@@ -593,8 +593,7 @@ namespace com.dorveren.ControlRemote
                 {
                     if (Macros.GetMCEHWnd() == 0)
                     {
-                        string MCEPath = Macros.GetMCEPath();
-                        Macros.StartAppAdv(MCEPath, null, ProcessWindowStyle.Normal, false);
+                        Macros.StartAppAdv(Macros.GetMCEPath(), null, ProcessWindowStyle.Normal, false);
                         Program.Log.Info("Restarting MCE..." + (Macros.GetMCEHWnd() == 0 ? "failed!" : "started."));
                     }
                 }
@@ -622,12 +621,11 @@ namespace com.dorveren.ControlRemote
             {
                 // A window handle of zero means the shell is not running; the state is recorded
                 // even when it is, for use on resume.
-                _mceRunning = (Macros.GetMCEHWnd() == 0 ? false : true);
+                _mceRunning = Macros.GetMCEHWnd() != 0;
                 if (_mceRunning)
                 {
                     Macros.CloseProcess("ehshell");
-                    int MCEh = Macros.GetMCEHWnd();
-                    Program.Log.Info("Closing MCE..." + (MCEh == 0 ? "closed." : "failed!"));
+                    Program.Log.Info("Closing MCE..." + (Macros.GetMCEHWnd() == 0 ? "closed." : "failed!"));
                 }
             }
             string log = "APM Suspend... ";
@@ -723,8 +721,7 @@ namespace com.dorveren.ControlRemote
             switch (e.PropertyName)
             {
                 case "ShowDebugMenu":
-                    bool visible = (bool)Settings.Default[e.PropertyName];
-                    MenuDebug.Visible = visible;
+                    MenuDebug.Visible = (bool)Settings.Default[e.PropertyName];
                     break;
                 case "PopupTheme":
                     UpdatePopupTheme();
@@ -829,7 +826,7 @@ namespace com.dorveren.ControlRemote
             }
         }
 
-        void ButtontestForm_Disposed(Object sender, EventArgs e)
+        void ButtonTestForm_Disposed(Object sender, EventArgs e)
         {
             if (sender is ButtonTestForm)
             {
@@ -869,13 +866,13 @@ namespace com.dorveren.ControlRemote
             // Set on every click, even when the test form already exists, so actions stay off
             // while it is shown.
             Settings.Default.IgnoreEvent = true;
-            if (_buttontestForm == null || _buttontestForm.IsDisposed)
+            if (_buttonTestForm == null || _buttonTestForm.IsDisposed)
             {
-                _buttontestForm = new ButtonTestForm(_remote);
-                _buttontestForm.Disposed += ButtontestForm_Disposed;
-                _buttontestForm.Show(this);
+                _buttonTestForm = new ButtonTestForm(_remote);
+                _buttonTestForm.Disposed += ButtonTestForm_Disposed;
+                _buttonTestForm.Show(this);
             }
-            _buttontestForm.BringToFront();
+            _buttonTestForm.BringToFront();
         }
 
         void MenuEditConfig_Click(object sender, EventArgs e)
