@@ -358,7 +358,7 @@ namespace com.dorveren.ControlRemote
 			}
 			catch (Exception)
 			{
-				ControlRemote.Properties.Settings.Default.LogType = 1;
+				ControlRemote.Properties.Settings.Default.LogType = (int)NonGui.Logger.LogTypeEnum.Event;
 				ControlRemote.Properties.Settings.Default.Save();
 
 				logTypeStr = Program.Log.GetLogTypeString(ControlRemote.Properties.Settings.Default.LogType);
@@ -414,10 +414,9 @@ namespace com.dorveren.ControlRemote
 		
 		void ChklstSettsItemCheck(object sender, ItemCheckEventArgs e)
 		{
-			object sender2 = this.chklstSetts.Items[e.Index];
 			bool newValue = e.NewValue == System.Windows.Forms.CheckState.Checked;
 			
-			string label = sender2.ToString();
+			string label = this.chklstSetts.Items[e.Index].ToString();
 			switch (label)
 			{
 				case SETT_AUTOLOAD:

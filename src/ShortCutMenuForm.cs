@@ -174,8 +174,7 @@ namespace com.dorveren.ControlRemote
             }
             else
             {
-                string key = null;
-                key = (string)((Button)sender).Tag;
+                string key = (string)((Button)sender).Tag;
 
                 btnProc.ProcessShortCut(key);
             }         

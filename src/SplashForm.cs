@@ -50,7 +50,7 @@ namespace com.dorveren.ControlRemote
 		private int timeout = 500;
 
 		private long hidetime = 0L;
-		public SplashForm() : base()
+		public SplashForm()
 		{
 
 			//Required by Windows Form Designer
@@ -80,15 +80,14 @@ namespace com.dorveren.ControlRemote
 			{
 				stopTimer(fadeTimer);
 				showTimer.Enabled = true;
-				// Ticks / 10000 gives milliseconds, so the splash closes about 500 ms after it
-				// becomes fully opaque.
-				hidetime = System.DateTime.Now.Ticks / 10000L + showtimeout;
+				// The splash closes about 500 ms after it becomes fully opaque.
+				hidetime = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond + showtimeout;
 			}
 		}
 
 		private void showTimer_Tick(object sender, System.EventArgs e)
 		{
-			long now = System.DateTime.Now.Ticks / 10000L;
+			long now = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
 			if (now >= hidetime)
 			{
 				stopTimer(showTimer);
