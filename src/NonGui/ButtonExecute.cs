@@ -15,7 +15,7 @@ namespace com.dorveren.ControlRemote.NonGui
 
 		private ProcessWindowStyle _processWindowStyle;
 
-		private int _windowMode = 1;
+		private int _windowMode = NativeWindows.SW_SHOWNORMAL;
 		public static String ActionName = "execute";
 
 		public ButtonExecute(String id)
@@ -133,7 +133,7 @@ namespace com.dorveren.ControlRemote.NonGui
 				switch (mode)
 				{
 					case "MAXIMIZED":
-						_windowMode = 3;
+						_windowMode = NativeWindows.SW_MAXIMIZE;
 						_processWindowStyle = ProcessWindowStyle.Maximized;
 						return;
 
@@ -158,17 +158,17 @@ namespace com.dorveren.ControlRemote.NonGui
 						return;
 
 					case "RESTORE":
-						_windowMode = 9;
+						_windowMode = NativeWindows.SW_RESTORE;
 						_processWindowStyle = ProcessWindowStyle.Normal;
 						return;
 
 					default:
-						_windowMode = 1;
+						_windowMode = NativeWindows.SW_SHOWNORMAL;
 						_processWindowStyle = ProcessWindowStyle.Normal;
 						return;
 				}
 			}
-			_windowMode = 1;
+			_windowMode = NativeWindows.SW_SHOWNORMAL;
 		}
 	}
 }

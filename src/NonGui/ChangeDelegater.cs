@@ -34,26 +34,26 @@ namespace com.dorveren.ControlRemote.NonGui
 		/// One args instance is reused for every raise, so a handler that keeps it sees later
 		/// values overwrite it.
 		/// </summary>
-		readonly ChangeEventArgs ce;
+		readonly ChangeEventArgs _eventArgs;
 
 		public ChangeDelegater()
 		{
-			ce = new ChangeEventArgs();
+			_eventArgs = new ChangeEventArgs();
 		}
 
 		/// <summary>
 		/// True from Change until ChangeDone, even when no handler was subscribed.
 		/// </summary>
-		public bool ChangePending { get { return ce.IsChanged; } }
+		public bool ChangePending { get { return _eventArgs.IsChanged; } }
 
-		ChangeEventHandler h;
+		ChangeEventHandler _handlers;
 
 		public event ChangeEventHandler OnChangeEventHandler
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add    { h += value; }
+			add    { _handlers += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { h -= value; }
+			remove { _handlers -= value; }
 		}
 
 		public bool Change(object owner)
@@ -68,28 +68,28 @@ namespace com.dorveren.ControlRemote.NonGui
 
 		public void ChangeDone()
 		{
-			ce.Value = null;
-			ce.Name = null;
-			ce.IsChanged = false;
-			if (h != null)
+			_eventArgs.Value = null;
+			_eventArgs.Name = null;
+			_eventArgs.IsChanged = false;
+			if (_handlers != null)
 			{
 				// Sender is null here; handlers tell "done" from a change by IsChanged being
 				// false.
-				h(null, ce);
-				ce.Delegated = true;
+				_handlers(null, _eventArgs);
+				_eventArgs.Delegated = true;
 			}
 		}
 
 		public bool Change(object owner, object value, object name)
 		{
-			ce.Value = value;
-			ce.Name = name;
-			ce.IsChanged = true;
-			if (h != null)
+			_eventArgs.Value = value;
+			_eventArgs.Name = name;
+			_eventArgs.IsChanged = true;
+			if (_handlers != null)
 			{
-				h(owner, ce);
+				_handlers(owner, _eventArgs);
 				// Once set, Delegated is never cleared by this class.
-				ce.Delegated = true;
+				_eventArgs.Delegated = true;
 				// Returns true when any handler ran, whatever the handlers returned.
 				return true;
 			}

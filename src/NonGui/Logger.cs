@@ -388,7 +388,6 @@ namespace com.dorveren.ControlRemote.NonGui
 		{
 			if (level <= _logLevel)
 			{
-				String source = _logName;
 				// Entries go under the source InitializeEventLog registered; at Debug the message
 				// gets a prefix, such as "Debug - message".
 				if (_logLevel == LogLevelEnum.Debug)
@@ -410,7 +409,7 @@ namespace com.dorveren.ControlRemote.NonGui
 							typ = EventLogEntryType.Information;
 							break;
 					}
-					EventLog.WriteEntry(source, message, typ);
+					EventLog.WriteEntry(_logName, message, typ);
 				}
 				catch (Exception e)
 				{
@@ -445,8 +444,7 @@ namespace com.dorveren.ControlRemote.NonGui
 		/// <returns></returns>
 		public String GetLogTypeString(LogTypeEnum typ)
 		{
-			String lt = Enum.GetName(typeof(LogTypeEnum), typ);
-			return lt;
+			return Enum.GetName(typeof(LogTypeEnum), typ);
 		}
 	}
 
