@@ -21,10 +21,7 @@ namespace com.dorveren.utils
         public bool   OK ;
         public string Text ;
     }
-}
 
-namespace com.dorveren.utils
-{
     /// <summary>
     /// Checks the entry before the dialog closes with OK.
     /// </summary>
